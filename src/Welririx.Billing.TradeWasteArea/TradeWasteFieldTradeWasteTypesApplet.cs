@@ -1,8 +1,6 @@
 using System;
 using Welririx.Core;
 using Welririx.Core.Business;
-using Welririx.Resources;
-using Welririx.UI.Utility;
 using Welririx.UI.Web;
 using Welririx.UI.Web.Events;
 using Welririx.UI.Web.Controls;

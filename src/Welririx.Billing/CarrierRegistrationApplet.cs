@@ -1,14 +1,9 @@
 using System;
 using Welririx.Core;
 using Welririx.Core.Business;
-using Welririx.Core.ServerApplication;
-using Welririx.Core.Web;
-using Welririx.Resources;
-using Welririx.UI.Utility;
 using Welririx.UI.Web;
 using Welririx.UI.Web.Controls;
 using Welririx.UI.Web.Events;
-using Welririx.Ver7.Business.CodeTables;
 
 namespace Welririx.Billing
 {

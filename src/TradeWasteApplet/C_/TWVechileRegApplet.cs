@@ -2,8 +2,6 @@ using System;
 using System.Data;
 using Welririx.Core;
 using Welririx.Core.Business;
-using Welririx.Core.Security;
-using Welririx.Core.Utility;
 using Welririx.Core.Data;
 using Welririx.UI.Web;
 using Welririx.UI.Web.Controls;

@@ -5,7 +5,6 @@ using Welririx.Core.Business;
 using Welririx.UI.Web.Events;
 using Welririx.UI.Web.Controls;
 using Welririx.UI.Web;
-using Welririx.Hanwin;
 
 
 namespace Welririx.Billing
