@@ -15,6 +15,8 @@ using Welririx.UI.Web.Controls;
 using Welririx.UI.Web.Events;
 using Page = Welririx.UI.Web.Controls.Page;
 
+[assembly: System.Runtime.CompilerServices.InternalsVisibleTo("Welririx.Billing.Tests")]
+
 namespace Welririx.UI.Web
 {
     public class VContext
