@@ -46,27 +46,15 @@ namespace Welririx.UI.Web
 
         protected abstract string PageUrl { get; }
 
-        protected string PagePath
-        {
-            get { return "~"; }
-        }
+        protected string PagePath => "~";
 
-        public CompList CompList
-        {
-            get { return m_CompList; }
-        }
+        public CompList CompList => m_CompList;
 
-        protected object CurrentUser
-        {
-            get { return HttpContext.Current == null ? null : HttpContext.Current.User; }
-        }
+        protected object CurrentUser => HttpContext.Current == null ? null : HttpContext.Current.User;
 
-        public VContext VContext
-        {
-            get { return m_VContext; }
-        }
+        public VContext VContext => m_VContext;
 
-        /// <summary>The page that shows the applet; a page of its own, collecting commands, until one does.</summary>
+        // The page that shows the applet; a page of its own, collecting commands, until one does.
         public Page Page
         {
             get { return m_Page ?? (m_Page = new Page()); }
@@ -75,35 +63,20 @@ namespace Welririx.UI.Web
 
         public bool PerformToWindow { get; set; }
 
-        protected virtual Result SetDefaultValues()
-        {
-            return Result.Success;
-        }
+        protected virtual Result SetDefaultValues() => Result.Success;
 
         protected virtual void CleanUpStateSettings()
         {
             m_StateValues.Clear();
         }
 
-        public virtual Result InitView()
-        {
-            return Result.Success;
-        }
+        public virtual Result InitView() => Result.Success;
 
-        public virtual Result InitView(object p_objValue)
-        {
-            return Result.Success;
-        }
+        public virtual Result InitView(object p_objValue) => Result.Success;
 
-        protected virtual Result InitialLoad()
-        {
-            return Result.Success;
-        }
+        protected virtual Result InitialLoad() => Result.Success;
 
-        protected object NewComponent(string p_strMoniker, object p_objUser)
-        {
-            return ServerApplication.NewComponent(p_strMoniker, p_objUser);
-        }
+        protected object NewComponent(string p_strMoniker, object p_objUser) => ServerApplication.NewComponent(p_strMoniker, p_objUser);
 
         protected void SaveStateValue(string p_strKey, object p_objValue)
         {
@@ -133,7 +106,7 @@ namespace Welririx.UI.Web
             return l_strName == null ? null : m_ControlValues[l_strName];
         }
 
-        /// <summary>Sets a control value; "grid!column!row" names a grid cell.</summary>
+        // Sets a control value; "grid!column!row" names a grid cell.
         public Result SetControlValue(string p_strName, object p_objValue)
         {
             string[] l_strParts = p_strName.Split('!');
@@ -159,10 +132,7 @@ namespace Welririx.UI.Web
             return l_objControl == null ? p_strID : l_objControl.ClientID;
         }
 
-        public Control FindControl(string p_strID)
-        {
-            return PageControls<Control>().FirstOrDefault(c => c.ID == p_strID);
-        }
+        public Control FindControl(string p_strID) => PageControls<Control>().FirstOrDefault(c => c.ID == p_strID);
 
         protected Result OpenModalWindow(string p_strUrl, int p_intWidth, int p_intHeight, string p_strTitle)
         {
@@ -171,7 +141,7 @@ namespace Welririx.UI.Web
             return Result.Success;
         }
 
-        /// <summary>Closes the applet; the parent's delegate gets the values, VContext.SourceID naming the control that opened this one.</summary>
+        // Closes the applet; the parent's delegate gets the values, VContext.SourceID naming the control that opened this one.
         protected Result CloseModalView(params object[] p_objValues)
         {
             Result l_enmResult = Result.Success;
@@ -212,12 +182,9 @@ namespace Welririx.UI.Web
             return l_enmResult;
         }
 
-        public static Result OpenMessageBox(string p_strTitle, string p_strText, Page p_objPage)
-        {
-            return p_objPage.AddCommand(new CmdShowMessageBox(p_strTitle, p_strText));
-        }
+        public static Result OpenMessageBox(string p_strTitle, string p_strText, Page p_objPage) => p_objPage.AddCommand(new CmdShowMessageBox(p_strTitle, p_strText));
 
-        /// <summary>Shows the message; an OK-only box has one answer, so the delegate runs on it.</summary>
+        // Shows the message; an OK-only box has one answer, so the delegate runs on it.
         protected Result OpenMessageBox(string p_strText, CmdShowMessageBox.MessageBoxType p_enmType, string p_strTitle, string p_strID,
             EventDelegate p_objDelegate, CmdShowMessageBox.MessageBoxButton p_enmButton)
         {
@@ -225,7 +192,7 @@ namespace Welririx.UI.Web
             return p_objDelegate == null ? l_enmResult : l_enmResult + p_objDelegate(p_enmButton);
         }
 
-        /// <summary>Checks the required boxes of the page; each empty one gets a validation message.</summary>
+        // Checks the required boxes of the page; each empty one gets a validation message.
         protected bool ValidatePageControls()
         {
             bool l_bValid = true;
@@ -240,11 +207,7 @@ namespace Welririx.UI.Web
             return l_bValid;
         }
 
-        /// <summary>Opens the generic search window over the records of the applet's component.</summary>
-        protected Result OpenGenericSearchWindow(EventDelegate p_objDelegate, bool p_bModal, bool p_bSingleSelect)
-        {
-            return CallChildApplet(typeof(GenericSearchApplet).FullName, p_objDelegate, CompList.GetByID(CompList.FirstID).GetType().Name);
-        }
+        protected Result OpenGenericSearchWindow(EventDelegate p_objDelegate, bool p_bModal, bool p_bSingleSelect) => CallChildApplet(typeof(GenericSearchApplet).FullName, p_objDelegate, CompList.GetByID(CompList.FirstID).GetType().Name);
 
         #endregion
 
@@ -257,10 +220,7 @@ namespace Welririx.UI.Web
         internal bool Initialized { get; set; }
         internal Result PendingResult = Result.Success;
 
-        internal static VisualApplet Current
-        {
-            get { return HttpContext.Current == null ? null : HttpContext.Current.Session[m_SVCURRENT] as VisualApplet; }
-        }
+        internal static VisualApplet Current => HttpContext.Current == null ? null : HttpContext.Current.Session[m_SVCURRENT] as VisualApplet;
 
         internal void SetCurrent(VisualApplet p_objApplet)
         {
@@ -270,7 +230,7 @@ namespace Welririx.UI.Web
             }
         }
 
-        /// <summary>SetDefaultValues, then the InitView overload that takes the arguments, the applet's own first.</summary>
+        // SetDefaultValues, then the InitView overload that takes the arguments, the applet's own first.
         internal Result Start(object[] p_objArgs)
         {
             Result l_enmResult = SetDefaultValues();
@@ -288,7 +248,7 @@ namespace Welririx.UI.Web
             return l_enmResult + new Result(this, 1L, ResultSeverity.Error, "No InitView for " + p_objArgs.Length + " values.");
         }
 
-        /// <summary>The first load of the applet's page: InitialLoad, then the bound components shown.</summary>
+        // The first load of the applet's page: InitialLoad, then the bound components shown.
         internal Result Load()
         {
             Initialized = true;
@@ -296,7 +256,6 @@ namespace Welririx.UI.Web
             return InitialLoad();
         }
 
-        /// <summary>Runs the named applet method for the control p_strSourceID.</summary>
         internal Result Run(string p_strMethod, string p_strSourceID, object[] p_objArgs)
         {
             VContext.SourceID = p_strSourceID;
@@ -309,7 +268,7 @@ namespace Welririx.UI.Web
             return (Result)l_objMethod.Invoke(this, l_objMethod.GetParameters().Length == 0 ? null : new object[] { p_objArgs });
         }
 
-        /// <summary>Bound boxes that the applet has not set since the last drawing take their component's values; bound grids are filled again.</summary>
+        // Bound boxes that the applet has not set since the last drawing take their component's values; bound grids are filled again.
         internal void ShowComponents()
         {
             foreach (EditBox l_objBox in PageControls<EditBox>().Where(b => b.Bind != null && !m_SetSinceShown.Contains(b.ClientID)))
@@ -322,7 +281,7 @@ namespace Welririx.UI.Web
             }
         }
 
-        /// <summary>The values of the bound, editable boxes go into their components.</summary>
+        // The values of the bound, editable boxes go into their components.
         internal void PostToComponents()
         {
             foreach (EditBox l_objBox in PageControls<EditBox>().Where(b => b.Bind != null && !b.ReadOnly))
@@ -331,7 +290,6 @@ namespace Welririx.UI.Web
             }
         }
 
-        /// <summary>Takes a value from the page, as no setting of the applet's.</summary>
         internal void TakeControlValue(string p_strName, object p_objValue)
         {
             m_ControlValues[p_strName] = p_objValue;
@@ -359,15 +317,9 @@ namespace Welririx.UI.Web
             }
         }
 
-        private static string Path(string p_strBind)
-        {
-            return p_strBind.Substring(p_strBind.IndexOf('.') + 1);
-        }
+        private static string Path(string p_strBind) => p_strBind.Substring(p_strBind.IndexOf('.') + 1);
 
-        private static int Depth(Type p_objType)
-        {
-            return p_objType == null ? 0 : 1 + Depth(p_objType.BaseType);
-        }
+        private static int Depth(Type p_objType) => p_objType == null ? 0 : 1 + Depth(p_objType.BaseType);
 
         private static object[] Fit(ParameterInfo[] p_objParameters, object[] p_objArgs)
         {

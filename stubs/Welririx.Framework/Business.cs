@@ -22,24 +22,18 @@ namespace Welririx.Core.Business
             m_Components.Add(new KeyValuePair<string, IComponent>(p_strID, p_objComponent));
         }
 
-        public IComponent GetByID(string p_strID)
-        {
-            return m_Components.Where(p => p.Key == p_strID).Select(p => p.Value).FirstOrDefault();
-        }
+        public IComponent GetByID(string p_strID) => m_Components.Where(p => p.Key == p_strID).Select(p => p.Value).FirstOrDefault();
 
-        internal string FirstID
-        {
-            get { return m_Components.Count > 0 ? m_Components[0].Key : null; }
-        }
+        internal string FirstID => m_Components.Count > 0 ? m_Components[0].Key : null;
     }//CompList
 
-    /// <summary>The records of every table, by table name; key field "Key".</summary>
+    // The records of every table, by table name; key field "Key".
     public static class RecordStore
     {
         private static Dictionary<string, List<Dictionary<string, object>>> s_Tables;
         private static readonly object s_Lock = new object();
 
-        /// <summary>(Re)loads the store from a seed data file: one element a record, its name the table.</summary>
+        // (Re)loads the store from a seed data file: one element a record, its name the table.
         public static void Load(string p_strFile)
         {
             lock (s_Lock)
@@ -85,12 +79,9 @@ namespace Welririx.Core.Business
             }
         }
 
-        internal static Dictionary<string, object> Find(string p_strTable, int p_intKey)
-        {
-            return Find(p_strTable, r => Converter.CastToInt(r["Key"]) == p_intKey);
-        }
+        internal static Dictionary<string, object> Find(string p_strTable, int p_intKey) => Find(p_strTable, r => Converter.CastToInt(r["Key"]) == p_intKey);
 
-        /// <summary>Stores a record: a new one gets a key above all others and above 1.</summary>
+        // Stores a record: a new one gets a key above all others and above 1.
         internal static int Save(string p_strTable, Dictionary<string, object> p_objRecord, bool p_bNew)
         {
             lock (s_Lock)
@@ -118,17 +109,14 @@ namespace Welririx.Core.Business
         }
     }//RecordStore
 
-    /// <summary>A business component: one record of the table that its class names.</summary>
+    // A business component: one record of the table that its class names.
     public abstract class BusinessComponent : IComponent
     {
         private Dictionary<string, object> m_Record = new Dictionary<string, object>();
         private readonly Dictionary<string, BusinessComponent> m_Children = new Dictionary<string, BusinessComponent>();
         private int m_LoadedKey;
 
-        protected string Table
-        {
-            get { return GetType().Name; }
-        }
+        protected string Table => GetType().Name;
 
         protected int Key
         {
@@ -142,15 +130,9 @@ namespace Welririx.Core.Business
             return m_Record.TryGetValue(p_strField, out l_objValue) ? l_objValue : null;
         }
 
-        protected string Text(string p_strField)
-        {
-            return Converter.CastToString(Value(p_strField));
-        }
+        protected string Text(string p_strField) => Converter.CastToString(Value(p_strField));
 
-        protected double Number(string p_strField)
-        {
-            return Converter.CastToDouble(Value(p_strField));
-        }
+        protected double Number(string p_strField) => Converter.CastToDouble(Value(p_strField));
 
         protected DateTime Date(string p_strField)
         {
@@ -162,17 +144,14 @@ namespace Welririx.Core.Business
             return Text(p_strField).Length == 0 ? NullDefault.DateTimeDefault : DateTime.Parse(Text(p_strField), CultureInfo.InvariantCulture);
         }
 
-        protected bool Flag(string p_strField)
-        {
-            return string.Equals(Text(p_strField), bool.TrueString, StringComparison.OrdinalIgnoreCase);
-        }
+        protected bool Flag(string p_strField) => string.Equals(Text(p_strField), bool.TrueString, StringComparison.OrdinalIgnoreCase);
 
         protected void Set(string p_strField, object p_objValue)
         {
             m_Record[p_strField] = p_objValue;
         }
 
-        /// <summary>The component that the field p_strName + "Key" points at; loaded again when its key changes.</summary>
+        // The component that the field p_strName + "Key" points at; loaded again when its key changes.
         protected T Child<T>(string p_strName) where T : BusinessComponent, new()
         {
             BusinessComponent l_objChild;
@@ -196,10 +175,7 @@ namespace Welririx.Core.Business
             return l_objRecord != null ? Result.Success : Result.NoDataFound;
         }
 
-        public Result Add()
-        {
-            return Save(true);
-        }
+        public Result Add() => Save(true);
 
         public Result Update()
         {
@@ -210,10 +186,7 @@ namespace Welririx.Core.Business
             return Save(false);
         }
 
-        public Result Delete()
-        {
-            return RecordStore.Delete(Table, Key) ? Result.Success : new Result(this, 1L, ResultSeverity.Error, Table + " " + Key + " is not stored.");
-        }
+        public Result Delete() => RecordStore.Delete(Table, Key) ? Result.Success : new Result(this, 1L, ResultSeverity.Error, Table + " " + Key + " is not stored.");
 
         public Result CopyFrom(IComponent p_objSource)
         {
@@ -238,7 +211,7 @@ namespace Welririx.Core.Business
             return Result.Success;
         }
 
-        /// <summary>Walks a property path ("Contact.Identity.LastName") from a component.</summary>
+        // Walks a property path ("Contact.Identity.LastName") from a component.
         internal static object GetPath(object p_objSource, string p_strPath)
         {
             foreach (string l_strName in p_strPath.Split('.'))
@@ -278,32 +251,20 @@ namespace Welririx.Core.Business
 
         public int MaxCollectionRecords { get; set; }
 
-        public int Count
-        {
-            get { return m_Items.Count; }
-        }
+        public int Count => m_Items.Count;
 
-        public IComponent this[int p_intIndex]
-        {
-            get { return m_Items[p_intIndex]; }
-        }
+        public IComponent this[int p_intIndex] => m_Items[p_intIndex];
 
-        public IEnumerator GetEnumerator()
-        {
-            return m_Items.GetEnumerator();
-        }
+        public IEnumerator GetEnumerator() => m_Items.GetEnumerator();
 
         public abstract Result Load(DBOperativeCollection p_objOperatives);
     }//BusinessCollection
 
     public class BusinessCollection<T> : BusinessCollection where T : BusinessComponent, new()
     {
-        public override Result Load(DBOperativeCollection p_objOperatives)
-        {
-            return LoadWhere(c => p_objOperatives.All(o => o.Matches(c)));
-        }
+        public override Result Load(DBOperativeCollection p_objOperatives) => LoadWhere(c => p_objOperatives.All(o => o.Matches(c)));
 
-        /// <summary>Loads the records of T that match; a success with IsNoDataFound when none does.</summary>
+        // Loads the records of T that match; a success with IsNoDataFound when none does.
         protected Result LoadWhere(Func<T, bool> p_objMatch)
         {
             m_Items = RecordStore.Records(typeof(T).Name).Select(r => { T l_objItem = new T(); l_objItem.Fill(r); return l_objItem; })

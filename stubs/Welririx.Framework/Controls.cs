@@ -32,10 +32,7 @@ namespace Welririx.UI.Web.Controls
 
         internal VisualApplet Applet { get; private set; }
 
-        internal List<Command> Commands
-        {
-            get { return m_Commands; }
-        }
+        internal List<Command> Commands => m_Commands;
 
         public Result AddCommand(Command p_objCommand)
         {
@@ -163,7 +160,6 @@ namespace Welririx.UI.Web.Controls
             m_Commands.Clear();
         }
 
-        /// <summary>Writes the validation message of the control, if it has one.</summary>
         internal void WriteValidation(HtmlTextWriter p_objWriter, Control p_objControl)
         {
             string l_strText;
@@ -199,7 +195,7 @@ namespace Welririx.UI.Web.Controls
             return Converter.CastToString(p_objValue);
         }
 
-        /// <summary>A submit button whose click names its control, the event and its argument.</summary>
+        // A submit button whose click names its control, the event and its argument.
         internal static void WriteEventButton(HtmlTextWriter p_objWriter, string p_strEvent, string p_strText)
         {
             p_objWriter.Write("<button type=\"submit\" name=\"{0}\" value=\"{1}\">{2}</button>", m_EVENTFIELD,
@@ -207,7 +203,7 @@ namespace Welririx.UI.Web.Controls
         }
     }//Page
 
-    /// <summary>A text box bound to a component property (Bind="CompListID.Property.Path").</summary>
+    // A text box bound to a component property (Bind="CompListID.Property.Path").
     public class EditBox : TextBox
     {
         public string Bind { get; set; }
@@ -269,7 +265,7 @@ namespace Welririx.UI.Web.Controls
     {
     }//GroupArea
 
-    /// <summary>A grid column: Bind is the item property it shows (its internal column ID); a hidden column is internal; IsCheck draws a check box.</summary>
+    // A grid column: Bind is the item property it shows (its internal column ID); a hidden column is internal; IsCheck draws a check box.
     public class GridColumn : Control
     {
         public string Text { get; set; }
@@ -279,7 +275,7 @@ namespace Welririx.UI.Web.Controls
         public bool ReadOnly { get; set; }
     }//GridColumn
 
-    /// <summary>A grid; Bind names the CompList collection that fills it, the …Method attributes the applet methods of its row events.</summary>
+    // A grid; Bind names the CompList collection that fills it, the …Method attributes the applet methods of its row events.
     [ParseChildren(false)]
     public class Grid : WebControl
     {
@@ -291,15 +287,9 @@ namespace Welririx.UI.Web.Controls
         public string UpdateMethod { get; set; }
         public string AddMethod { get; set; }
 
-        private VisualApplet Applet
-        {
-            get { return ((WebPage)Page).Applet; }
-        }
+        private VisualApplet Applet => ((WebPage)Page).Applet;
 
-        private GridState State
-        {
-            get { return (GridState)Applet.GetControlValue(ClientID); }
-        }
+        private GridState State => (GridState)Applet.GetControlValue(ClientID);
 
         private List<GridColumn> Columns
         {
@@ -311,10 +301,7 @@ namespace Welririx.UI.Web.Controls
             }
         }
 
-        public Result AddData(DataTable p_tblData)
-        {
-            return State.AddData(p_tblData);
-        }
+        public Result AddData(DataTable p_tblData) => State.AddData(p_tblData);
 
         internal void Post(NameValueCollection p_objForm)
         {
@@ -364,7 +351,7 @@ namespace Welririx.UI.Web.Controls
             }
         }
 
-        /// <summary>A row event: "select", "edit", "delete", "update" or "add" with the row, "lookup" with "column!row".</summary>
+        // A row event: "select", "edit", "delete", "update" or "add" with the row, "lookup" with "column!row".
         internal void Raise(string p_strEvent, string p_strArgument)
         {
             GridState l_objState = State;
@@ -404,7 +391,6 @@ namespace Welririx.UI.Web.Controls
             ((WebPage)Page).Run(p_strMethod, p_strSourceID, p_objArgs);
         }
 
-        /// <summary>Fills the rows from the bound collection when a refresh is pending.</summary>
         internal void Fill()
         {
             GridState l_objState = State;
@@ -422,10 +408,7 @@ namespace Welririx.UI.Web.Controls
             }
         }
 
-        private static GridState.GridCell Cell(GridState.GridRow p_objRow, GridColumn p_objColumn)
-        {
-            return p_objRow.Cells[p_objColumn.ID] ?? (p_objColumn.Bind == null ? null : p_objRow.Cells.GetByInternalColumnID(p_objColumn.Bind));
-        }
+        private static GridState.GridCell Cell(GridState.GridRow p_objRow, GridColumn p_objColumn) => p_objRow.Cells[p_objColumn.ID] ?? (p_objColumn.Bind == null ? null : p_objRow.Cells.GetByInternalColumnID(p_objColumn.Bind));
 
         protected override void Render(HtmlTextWriter p_objWriter)
         {

@@ -8,12 +8,11 @@ namespace Welririx.Core
 {
     public enum ResultSeverity { Success, NoDataFound, Error }
 
-    /// <summary>The outcome of an operation; + keeps the most severe of the two.</summary>
+    // The outcome of an operation; + keeps the most severe of the two.
     public class Result
     {
         public Result(object p_objSource, long p_lCode, ResultSeverity p_enmSeverity, string p_strMessage)
         {
-            Source = p_objSource;
             Code = p_lCode;
             Severity = p_enmSeverity;
             Message = p_strMessage;
@@ -22,17 +21,13 @@ namespace Welririx.Core
         public static Result Success { get { return new Result(null, 0L, ResultSeverity.Success, NullDefault.StringDefault); } }
         public static Result NoDataFound { get { return new Result(null, 0L, ResultSeverity.NoDataFound, "No data found."); } }
 
-        public object Source { get; private set; }
         public long Code { get; private set; }
         public ResultSeverity Severity { get; private set; }
         public string Message { get; private set; }
         public bool IsSuccess { get { return Severity != ResultSeverity.Error; } }
         public bool IsNoDataFound { get { return Severity == ResultSeverity.NoDataFound; } }
 
-        public static Result operator +(Result p_objLeft, Result p_objRight)
-        {
-            return p_objRight.Severity > p_objLeft.Severity ? p_objRight : p_objLeft;
-        }
+        public static Result operator +(Result p_objLeft, Result p_objRight) => p_objRight.Severity > p_objLeft.Severity ? p_objRight : p_objLeft;
     }//Result
 
     public static class NullDefault
@@ -44,15 +39,9 @@ namespace Welririx.Core
 
     public static class Converter
     {
-        public static string CastToString(object p_objValue)
-        {
-            return p_objValue == null || p_objValue is DBNull ? NullDefault.StringDefault : Convert.ToString(p_objValue, CultureInfo.InvariantCulture);
-        }
+        public static string CastToString(object p_objValue) => p_objValue == null || p_objValue is DBNull ? NullDefault.StringDefault : Convert.ToString(p_objValue, CultureInfo.InvariantCulture);
 
-        public static int CastToInt(object p_objValue)
-        {
-            return (int)CastToLong(p_objValue);
-        }
+        public static int CastToInt(object p_objValue) => (int)CastToLong(p_objValue);
 
         public static long CastToLong(object p_objValue)
         {
@@ -73,7 +62,6 @@ namespace Welririx.Core
 
     public static class ServerApplication
     {
-        /// <summary>Creates the class that the moniker names.</summary>
         public static object NewComponent(string p_strMoniker, object p_objUser)
         {
             foreach (System.Reflection.Assembly l_objAssembly in AppDomain.CurrentDomain.GetAssemblies())
@@ -89,7 +77,6 @@ namespace Welririx.Core
 
         public static class Strings
         {
-            /// <summary>The message text of the source's own resources.</summary>
             public static string LoadLocalString(string p_strID, object p_objSource)
             {
                 Type l_objType = p_objSource.GetType();
@@ -112,10 +99,7 @@ namespace Welririx.Core
 
         public static class SysConfig
         {
-            public static int MaximumUnPagedLookups
-            {
-                get { return Converter.CastToInt(ConfigurationManager.AppSettings["MaximumUnPagedLookups"] ?? "500"); }
-            }
+            public static int MaximumUnPagedLookups => Converter.CastToInt(ConfigurationManager.AppSettings["MaximumUnPagedLookups"] ?? "500");
         }//SysConfig
     }//ServerApplication
 }

@@ -8,7 +8,7 @@ namespace Welririx.Core.Data
 {
     public enum ComparisonOperator { EqualTo, Containing }
 
-    /// <summary>A condition on the value that a common ID ("TWVehicleReg.Contact.Identity.LastName") names.</summary>
+    // A condition on the value that a common ID ("TWVehicleReg.Contact.Identity.LastName") names.
     public class IDOperativeByCommonID
     {
         private readonly string m_strCommonID;
@@ -23,7 +23,6 @@ namespace Welririx.Core.Data
             m_strValue = Converter.CastToString(p_objValue);
         }
 
-        /// <summary>A typed * then stands for anything.</summary>
         public IDOperativeByCommonID CheckWildCard()
         {
             m_bWildCard = true;

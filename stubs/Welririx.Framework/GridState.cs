@@ -22,12 +22,9 @@ namespace Welririx.UI.Web.Controls
         public List<GridRow> UpdatedRows { get; private set; }
         internal bool RefreshPending { get; private set; }
 
-        public object SelectedKey
-        {
-            get { return SelectedRows.Count > 0 ? SelectedRows[0].Key : null; }
-        }
+        public object SelectedKey => SelectedRows.Count > 0 ? SelectedRows[0].Key : null;
 
-        /// <summary>The table's rows become the grid's; each cell's internal column ID is the table column's name.</summary>
+        // The table's rows become the grid's; each cell's internal column ID is the table column's name.
         public Result AddData(DataTable p_tblData)
         {
             Rows.Clear();
@@ -43,7 +40,7 @@ namespace Welririx.UI.Web.Controls
             return Refresh(false);
         }
 
-        /// <summary>Forgets the last post's changes; with p_bReload the grid is filled again from its component.</summary>
+        // Forgets the last post's changes; with p_bReload the grid is filled again from its component.
         public Result Refresh(bool p_bReload)
         {
             SelectedRows = new List<GridRow>();
@@ -79,10 +76,7 @@ namespace Welririx.UI.Web.Controls
 
             public GridCellCollection Cells { get; private set; }
 
-            public object Key
-            {
-                get { return Cells.Count > 0 ? Cells[0].Value : null; }
-            }
+            public object Key => Cells.Count > 0 ? Cells[0].Value : null;
         }//GridRow
 
         public class GridCell
@@ -101,15 +95,9 @@ namespace Welririx.UI.Web.Controls
 
         public class GridCellCollection : List<GridCell>
         {
-            public GridCell this[string p_strColumnID]
-            {
-                get { return Find(c => c.ColumnID == p_strColumnID); }
-            }
+            public GridCell this[string p_strColumnID] => Find(c => c.ColumnID == p_strColumnID);
 
-            public GridCell GetByInternalColumnID(string p_strID)
-            {
-                return Find(c => c.InternalColumnID == p_strID);
-            }
+            public GridCell GetByInternalColumnID(string p_strID) => Find(c => c.InternalColumnID == p_strID);
         }//GridCellCollection
     }//GridState
 }

@@ -28,7 +28,7 @@ namespace Welririx.UI.Web
             {
                 object[] l_objValues = Session["Welririx.Returned"] as object[];
                 m_Text = l_objValues == null ? "Start an applet: Default.aspx?applet=<moniker>&arg=<value>"
-                    : "Returned: " + string.Join(", ", l_objValues.Select(Describe));
+                    : "Returned: " + string.Join(", ", l_objValues.Select(WebPage.Format));
                 return;
             }
             VisualApplet l_objApplet = ServerApplication.NewComponent(l_strMoniker, User) as VisualApplet;
@@ -47,23 +47,13 @@ namespace Welririx.UI.Web
             m_Text = l_enmResult.Message;
         }
 
-        private static string Describe(object p_objValue)
-        {
-            GridState l_objState = p_objValue as GridState;
-            if (l_objState == null || l_objState.SelectedRows.Count == 0)
-            {
-                return WebPage.Format(p_objValue);
-            }
-            return string.Join(" ", l_objState.SelectedRows[0].Cells.Select(c => c.InternalColumnID + "=" + WebPage.Format(c.Value)));
-        }
-
         protected override void Render(HtmlTextWriter p_objWriter)
         {
             p_objWriter.Write("<!DOCTYPE html><html><head><title>Welririx Billing</title></head><body><p id=\"returned\">{0}</p></body></html>", HttpUtility.HtmlEncode(m_Text));
         }
     }//HostPage
 
-    /// <summary>A page built in code: a head, a form and the controls that p_objFill adds to it.</summary>
+    // A page built in code: a head, a form and the controls that p_objFill adds to it.
     public abstract class CodePage : WebPage
     {
         protected override void OnInit(EventArgs e)
@@ -102,15 +92,12 @@ namespace Welririx.UI.Web
         }
     }//GenericSearchPage
 
-    /// <summary>The generic search window: the records of one table; Select returns the grid's state.</summary>
+    // The generic search window: the records of one table; Select returns the grid's state.
     public class GenericSearchApplet : ChildVisualApplet
     {
         internal const string m_GRID = "gdSearch";
 
-        protected override string PageUrl
-        {
-            get { return PagePath + "/GenericSearch.aspx"; }
-        }
+        protected override string PageUrl => PagePath + "/GenericSearch.aspx";
 
         public Result InitView(string p_strTable)
         {

@@ -13,22 +13,16 @@ namespace Welririx.Search
     {
         internal string CriteriaUrl { get; private set; }
 
-        /// <summary>Opens the search page with the criteria control at p_strControlUrl.</summary>
         public Result InitView(bool p_bShowCriteria, string p_strControlUrl)
         {
             CriteriaUrl = p_strControlUrl;
             return OpenModalWindow(PagePath + "/Search.aspx", 800, 600, "Search");
         }
 
-        public virtual Result PerformSearch()
-        {
-            return PerformSearch(new DBOperativeCollection(), false);
-        }
+        public virtual Result PerformSearch() => PerformSearch(new DBOperativeCollection(), false);
 
-        /// <summary>
-        /// Loads the collection of the applet's first component (CompList ID + "Collection") with the operatives
-        /// and, unless p_bOperativesOnly, the criteria of the boxes bound to that component.
-        /// </summary>
+        // Loads the collection of the applet's first component (CompList ID + "Collection") with the operatives
+        // and, unless p_bOperativesOnly, the criteria of the boxes bound to that component.
         public Result PerformSearch(DBOperativeCollection p_objOperatives, bool p_bOperativesOnly)
         {
             string l_strID = CompList.FirstID;

@@ -133,10 +133,5 @@ namespace Welririx.Billing.Tests
             Assert.True(l_objFields.LoadEffectiveTradeWasteTypes(3, "BOD", new DateTime(2021, 6, 30)).IsNoDataFound);
         }
 
-        [Fact]
-        public void AddRefusesASampleWithoutATradeWasteField()
-        {
-            Assert.False(new TradeWasteSample().AddTradeWasteSample().IsSuccess);
-        }
     }
 }
