@@ -44,7 +44,7 @@ namespace Welririx.UI.Web
             {
                 Response.Redirect(l_objApplet.WindowUrl);
             }
-            m_Text = l_enmResult.Message;
+            m_Text = l_enmResult.IsSuccess ? l_strMoniker + " opened no window." : l_enmResult.Message;
         }
 
         protected override void Render(HtmlTextWriter p_objWriter)
