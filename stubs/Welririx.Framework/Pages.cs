@@ -53,7 +53,7 @@ namespace Welririx.UI.Web
         }
     }//HostPage
 
-    // A page built in code: a head, a form and the controls that p_objFill adds to it.
+    // A page built in code: a head, a form and the controls that Fill adds to it.
     public abstract class CodePage : WebPage
     {
         protected override void OnInit(EventArgs e)
