@@ -125,7 +125,7 @@ namespace Welririx.Billing
             Welririx.Core.Result result = Result.Success;
 
 
-             result += base.CallChildApplet("Welririx.Billing.CarrierRegistrationApplet", null, 1);
+             result += base.CallChildApplet("Welririx.Billing.CarrierRegistrationApplet", null, NullDefault.IntDefault);
 
             return result;
         }
@@ -142,7 +142,7 @@ namespace Welririx.Billing
                 if (iTradeWasteVeh != null)
                 {
                     // Check to see if this is an update or an add
-                    if (iTradeWasteVeh.TWVehicleRegKeyKey <= 1)
+                    if (iTradeWasteVeh.TWVehicleRegKeyKey == NullDefault.IntDefault)
                     {
                         // Add trade waste vehicle registration
                         result += iTradeWasteVeh.Add();

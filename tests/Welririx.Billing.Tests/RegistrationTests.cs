@@ -1,4 +1,5 @@
 using System.Linq;
+using Welririx.Core;
 using Welririx.UI.Web;
 using Welririx.UI.Web.Controls;
 using Welririx.UI.Web.Events;
@@ -66,7 +67,7 @@ namespace Welririx.Billing.Tests
             Grid(l_objSearch, m_GRID).DeletedKeys.Add("4");
             Assert.True(Run(l_objSearch, "onClickDelete").IsSuccess);
             Assert.Null(Stored(4));
-            Assert.Equal(new[] { "ABC123", "XYZ789" }, Numbers(l_objSearch));
+            Assert.Equal(new[] { "KLM111", "ABC123", "XYZ789" }, Numbers(l_objSearch));
 
             Grid(l_objSearch, m_GRID).DeletedKeys.Add("2");
             Run(l_objSearch, "onClickDelete");
@@ -85,7 +86,7 @@ namespace Welririx.Billing.Tests
             Run(l_objSearch, "OnClickAddnewItem");
             CarrierRegistrationApplet l_objRegistration = Show((CarrierRegistrationApplet)l_objSearch.Child);
             ITWVehicleReg l_objNew = (ITWVehicleReg)l_objRegistration.CompList.GetByID("TWVehicleReg");
-            Assert.Equal(1, l_objNew.TWVehicleRegKeyKey);
+            Assert.Equal(NullDefault.IntDefault, l_objNew.TWVehicleRegKeyKey);
             l_objNew.RegistrationNumber = "NEW001";
             Run(l_objRegistration, "OnClickSave");
             Assert.Contains("NEW001", Numbers(l_objSearch));
@@ -107,14 +108,14 @@ namespace Welririx.Billing.Tests
         [Fact]
         public void J10_SaveRefusesAnEmptyNumberThenAddsOrUpdatesWithTheTypedValues()
         {
-            CarrierRegistrationApplet l_objRegistration = Open<CarrierRegistrationApplet>(1);
+            CarrierRegistrationApplet l_objRegistration = Open<CarrierRegistrationApplet>(NullDefault.IntDefault);
             l_objRegistration.Page.Controls.Add(new EditBox { ID = "ebRegistrationNumber", Bind = "TWVehicleReg.RegistrationNumber", Required = true });
             l_objRegistration.Page.Controls.Add(new EditBox { ID = "ebTare", Bind = "TWVehicleReg.Tare" });
             l_objRegistration.SetControlValue("ebRegistrationNumber", "");
 
             Run(l_objRegistration, "OnClickSave");
             Assert.IsType<CmdSetValidationMsg>(l_objRegistration.Page.Commands.Single());
-            Assert.Equal(1, ((ITWVehicleReg)l_objRegistration.CompList.GetByID("TWVehicleReg")).TWVehicleRegKeyKey);
+            Assert.Equal(NullDefault.IntDefault, ((ITWVehicleReg)l_objRegistration.CompList.GetByID("TWVehicleReg")).TWVehicleRegKeyKey);
 
             l_objRegistration.SetControlValue("ebRegistrationNumber", "NEW001");
             l_objRegistration.SetControlValue("ebTare", "7.5");
@@ -168,7 +169,7 @@ namespace Welririx.Billing.Tests
         {
             CarrierRegistrationApplet l_objRegistration = Open<CarrierRegistrationApplet>(2);
             Run(l_objRegistration, "OnClickAddnewItem");
-            Assert.Equal(1, ((ITWVehicleReg)l_objRegistration.Child.CompList.GetByID("TWVehicleReg")).TWVehicleRegKeyKey);
+            Assert.Equal(NullDefault.IntDefault, ((ITWVehicleReg)l_objRegistration.Child.CompList.GetByID("TWVehicleReg")).TWVehicleRegKeyKey);
         }
     }
 }

@@ -99,7 +99,7 @@ namespace Welririx.Billing
         public Result OnClickAddnewItem()
         {
             Result l_enmResult = Result.Success;
-            l_enmResult += this.CallChildApplet(m_TWVCarrierRegistrationApplet, new EventDelegate(this.OnCloseCarrierRegistrationPopup), 1);
+            l_enmResult += this.CallChildApplet(m_TWVCarrierRegistrationApplet, new EventDelegate(this.OnCloseCarrierRegistrationPopup), NullDefault.IntDefault);
             return l_enmResult;
         }//OnClickAddnewItem
 

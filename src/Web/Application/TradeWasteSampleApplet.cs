@@ -311,7 +311,7 @@ namespace Welririx.Billing
             r += AddSample(grSample.AddedRows[0]);
             if (r.IsSuccess)
             {
-                RefereshGrid();
+                r += RefereshGrid();
             }
         }
       }
@@ -707,10 +707,15 @@ namespace Welririx.Billing
                     r += GetAccountTWField(Acctsrv.AccountServiceKey, sSampleType, out nAccountTWFieldKey, p_objTradeWasteSample.EntryDate);
                 }
             }
-            if (r.IsSuccess)
+            if (r.IsSuccess && bValid && nAccountTWFieldKey != NullDefault.IntDefault)
             {
                 p_objTradeWasteSample.AccountTWField.AccountTWFieldKey = nAccountTWFieldKey;
 
+            }
+            else
+            {
+                r += new Result(this, AppletResultCodes.FAILEDOperation, ResultSeverity.Error,
+                  "Sample type without a trade waste field or account TW field in RecordTradeWasteSample()");
             }
         }
         else

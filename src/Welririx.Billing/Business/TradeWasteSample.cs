@@ -41,7 +41,6 @@ namespace Welririx.Billing
     {
         /// <summary>The sample is already on a bill line item.</summary>
         private const long m_ONLINEITEM = 9103997L;
-        private const long m_INCOMPLETE = 9103998L;
 
         public int TradeWasteSampleKey { get { return Key; } set { Key = value; } }
         public ITradeWasteField TradeWasteField { get { return Child<TradeWasteField>("TradeWasteField"); } }
@@ -54,10 +53,6 @@ namespace Welririx.Billing
 
         public Result AddTradeWasteSample()
         {
-            if (TradeWasteField.TradeWasteFieldKey == NullDefault.IntDefault || AccountTWField.AccountTWFieldKey == NullDefault.IntDefault)
-            {
-                return new Result(this, m_INCOMPLETE, ResultSeverity.Error, "A trade waste sample needs a trade waste field and an account TW field.");
-            }
             return Add();
         }
 
