@@ -84,7 +84,7 @@ namespace Welririx.Billing
                 ITWVehicleReg iTradeWasteVehicle = this.CompList.GetByID(m_TWVEHICLEREG) as ITWVehicleReg;
                 if (iTradeWasteVehicle != null)
                 {
-                    iTradeWasteVehicle.TWVehicleRegKeyKey = Converter.CastToInt(P_TWVechileRegKey);
+                    iTradeWasteVehicle.TWVehicleRegKey = Converter.CastToInt(P_TWVechileRegKey);
                     result += iTradeWasteVehicle.LoadByKey();
                 }
                 else
@@ -142,7 +142,7 @@ namespace Welririx.Billing
                 if (iTradeWasteVeh != null)
                 {
                     // Check to see if this is an update or an add
-                    if (iTradeWasteVeh.TWVehicleRegKeyKey == NullDefault.IntDefault)
+                    if (iTradeWasteVeh.TWVehicleRegKey == NullDefault.IntDefault)
                     {
                         // Add trade waste vehicle registration
                         result += iTradeWasteVeh.Add();

@@ -92,7 +92,7 @@ namespace Welririx.Billing
             if (p_objValues != null && p_objValues.Length > 0)
             {
                 IAccountTradeWaste iAccountTradeWaste = this.CompList.GetByID(m_ACCOUNTTRADEWASTE) as IAccountTradeWaste;
-                iAccountTradeWaste.TWVehicleReg.TWVehicleRegKeyKey = Converter.CastToInt(p_objValues[0]);
+                iAccountTradeWaste.TWVehicleReg.TWVehicleRegKey = Converter.CastToInt(p_objValues[0]);
                 this.PerformToWindow = true;
             }
             return result;

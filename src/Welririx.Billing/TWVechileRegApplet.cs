@@ -147,7 +147,7 @@ namespace Welririx.Billing
                 {
                     if (l_objGridState.DeletedKeys.Count > 0)
                     {
-                        l_ObjTWVehicleReg.TWVehicleRegKeyKey = Welririx.Core.Converter.CastToInt(l_objGridState.DeletedKeys[0]);
+                        l_ObjTWVehicleReg.TWVehicleRegKey = Welririx.Core.Converter.CastToInt(l_objGridState.DeletedKeys[0]);
                         l_enmResult += l_ObjTWVehicleReg.LoadByKey();
 
                         if (l_enmResult.IsSuccess)
@@ -155,7 +155,7 @@ namespace Welririx.Billing
                             IAccountTradeWasteCollection l_objAccnTrWastCollection = this.NewComponent("Welririx.Billing.AccountTradeWasteCollection", this.CurrentUser) as IAccountTradeWasteCollection;
                             if (l_objAccnTrWastCollection != null)
                             {
-                                l_enmResult += l_objAccnTrWastCollection.LoadAccountTradeWasteForCarrierReg(l_ObjTWVehicleReg.TWVehicleRegKeyKey);
+                                l_enmResult += l_objAccnTrWastCollection.LoadAccountTradeWasteForCarrierReg(l_ObjTWVehicleReg.TWVehicleRegKey);
                                 if (l_enmResult.IsSuccess)
                                 {
                                     if (l_objAccnTrWastCollection.Count > 0)
@@ -335,7 +335,7 @@ namespace Welririx.Billing
 
                         foreach (ITWVehicleReg l_objTWVRegistration in l_objRegistrationCollection)
                         {
-                            P_TWRegistrationTable.Rows.Add(new object[] { l_objTWVRegistration.TWVehicleRegKeyKey,
+                            P_TWRegistrationTable.Rows.Add(new object[] { l_objTWVRegistration.TWVehicleRegKey,
                                                                         l_objTWVRegistration.RegistrationNumber,
                                                                         l_objTWVRegistration.Contact.Identity.FullName,
                                                                         l_objTWVRegistration.Tare,

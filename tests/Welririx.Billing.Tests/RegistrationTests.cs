@@ -20,7 +20,7 @@ namespace Welririx.Billing.Tests
 
         private static TWVehicleReg Stored(int p_intKey)
         {
-            TWVehicleReg l_objRegistration = new TWVehicleReg { TWVehicleRegKeyKey = p_intKey };
+            TWVehicleReg l_objRegistration = new TWVehicleReg { TWVehicleRegKey = p_intKey };
             return l_objRegistration.LoadByKey().IsNoDataFound ? null : l_objRegistration;
         }
 
@@ -86,7 +86,7 @@ namespace Welririx.Billing.Tests
             Run(l_objSearch, "OnClickAddnewItem");
             CarrierRegistrationApplet l_objRegistration = Show((CarrierRegistrationApplet)l_objSearch.Child);
             ITWVehicleReg l_objNew = (ITWVehicleReg)l_objRegistration.CompList.GetByID("TWVehicleReg");
-            Assert.Equal(NullDefault.IntDefault, l_objNew.TWVehicleRegKeyKey);
+            Assert.Equal(NullDefault.IntDefault, l_objNew.TWVehicleRegKey);
             l_objNew.RegistrationNumber = "NEW001";
             Run(l_objRegistration, "OnClickSave");
             Assert.Contains("NEW001", Numbers(l_objSearch));
@@ -115,7 +115,7 @@ namespace Welririx.Billing.Tests
 
             Run(l_objRegistration, "OnClickSave");
             Assert.IsType<CmdSetValidationMsg>(l_objRegistration.Page.Commands.Single());
-            Assert.Equal(NullDefault.IntDefault, ((ITWVehicleReg)l_objRegistration.CompList.GetByID("TWVehicleReg")).TWVehicleRegKeyKey);
+            Assert.Equal(NullDefault.IntDefault, ((ITWVehicleReg)l_objRegistration.CompList.GetByID("TWVehicleReg")).TWVehicleRegKey);
 
             l_objRegistration.SetControlValue("ebRegistrationNumber", "NEW001");
             l_objRegistration.SetControlValue("ebTare", "7.5");
@@ -169,7 +169,7 @@ namespace Welririx.Billing.Tests
         {
             CarrierRegistrationApplet l_objRegistration = Open<CarrierRegistrationApplet>(2);
             Run(l_objRegistration, "OnClickAddnewItem");
-            Assert.Equal(NullDefault.IntDefault, ((ITWVehicleReg)l_objRegistration.Child.CompList.GetByID("TWVehicleReg")).TWVehicleRegKeyKey);
+            Assert.Equal(NullDefault.IntDefault, ((ITWVehicleReg)l_objRegistration.Child.CompList.GetByID("TWVehicleReg")).TWVehicleRegKey);
         }
     }
 }

@@ -40,7 +40,7 @@ namespace Welririx.Billing
     {
         public Result LoadAccountTradeWasteForCarrierReg(int p_intTWVehicleRegKey)
         {
-            return LoadWhere(a => ((TWVehicleReg)a.TWVehicleReg).TWVehicleRegKeyKey == p_intTWVehicleRegKey);
+            return LoadWhere(a => ((TWVehicleReg)a.TWVehicleReg).TWVehicleRegKey == p_intTWVehicleRegKey);
         }
     }//AccountTradeWasteCollection
 

@@ -7,7 +7,7 @@ namespace Welririx.Billing
 {
     public interface ITWVehicleReg : IComponent
     {
-        int TWVehicleRegKeyKey { get; set; }
+        int TWVehicleRegKey { get; set; }
         string RegistrationNumber { get; set; }
         IContact Contact { get; }
         double Tare { get; }
@@ -27,7 +27,7 @@ namespace Welririx.Billing
     /// <summary>A trade waste vehicle registration; key 1 stands for a new one.</summary>
     public class TWVehicleReg : BusinessComponent, ITWVehicleReg
     {
-        public int TWVehicleRegKeyKey { get { return Key; } set { Key = value; } }
+        public int TWVehicleRegKey { get { return Key; } set { Key = value; } }
         public string RegistrationNumber { get { return Text("RegistrationNumber"); } set { Set("RegistrationNumber", value); } }
         public IContact Contact { get { return Child<Contact>("Contact"); } }
         public double Tare { get { return Number("Tare"); } set { Set("Tare", value); } }
