@@ -17,7 +17,7 @@ namespace Welririx.Billing
 		private const string m_PAGENAME = @"TradeWasteSearch.ascx";
 
         private const string m_DROPDOWNSEARCHRESULT = "SearchCombo_ddSearchResult";
-        private const string m_CARRIERFULLNAMEEDITBOX = "edbCarrier";
+        private const string m_CARRIERIDEDITBOX = "edbCarrier";
         private const string m_CARRIERFULLNAMEDISPLAYBOX = "edbCarrierName";
         private const string m_PRODUCTFAMILY = "Billing";
         private const string m_AccountTradeWaste = "AccountTradeWaste";
@@ -113,14 +113,14 @@ namespace Welririx.Billing
         {
             Result l_enmResult = Result.Success;
 
-            string l_strCarrierFullName = this.GetControlValue(this.GetDecoratedName(m_CARRIERFULLNAMEEDITBOX)).ToString();
-            if (l_strCarrierFullName.Length > 0)
+            string l_strCarrierID = this.GetControlValue(this.GetDecoratedName(m_CARRIERIDEDITBOX)).ToString();
+            if (l_strCarrierID.Length > 0)
             {
                 IAccountTradeWaste l_objAccountTradeWaste = this.CompList.GetByID(m_AccountTradeWaste) as IAccountTradeWaste;
 
                 if (l_objAccountTradeWaste != null)
                 {
-                    l_objAccountTradeWaste.EmployeeID.EmployeeID = l_strCarrierFullName;
+                    l_objAccountTradeWaste.EmployeeID.EmployeeID = l_strCarrierID;
                     l_enmResult += l_objAccountTradeWaste.EmployeeID.LoadByID();
                 }//if (l_objAccountTradeWaste != null)
                 else

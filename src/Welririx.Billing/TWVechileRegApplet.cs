@@ -271,7 +271,7 @@ namespace Welririx.Billing
         /// <summary>
         /// Method to search registration with given details.
         /// </summary>
-        public Result SearchPaymentBatchCollection()
+        public Result SearchRegistrationCollection()
         {
             Result l_enmResult = Result.Success;
 
@@ -292,7 +292,7 @@ namespace Welririx.Billing
             }//if (!l_enmResult.IsSuccess)
 
             return l_enmResult;
-        }//SearchPaymentBatchCollection
+        }//SearchRegistrationCollection
 
         private Result LoadTWVRegistrationTable(ref DataTable P_TWRegistrationTable, string P_RegistrationNumber, string P_ContactLastName, string P_ContactFirstName)
         {
