@@ -58,7 +58,7 @@ namespace Welririx.Billing
                 }
                 else
                 {
-                    result += new Result(this, (long)AppletResultCodes.NULLComponent, ResultSeverity.Error,
+                    result += new Result(this, AppletResultCodes.NULLComponent, ResultSeverity.Error,
                                          "NULL Component in SetDefaultValues().");
                 }
             }
@@ -89,7 +89,7 @@ namespace Welririx.Billing
                 }
                 else
                 {
-                    result += new Result(this, (long)AppletResultCodes.NULLComponent, ResultSeverity.Error,
+                    result += new Result(this, AppletResultCodes.NULLComponent, ResultSeverity.Error,
                                       "NULL object in COMPLIST in InitView().");
                 }
             }
@@ -161,7 +161,7 @@ namespace Welririx.Billing
                 }
                 else
                 {
-                    result += new Result(this, (long)AppletResultCodes.NULLComponent, ResultSeverity.Error,
+                    result += new Result(this, AppletResultCodes.NULLComponent, ResultSeverity.Error,
                                          "NULL object in COMPLIST in OnClickSave().");
                 }
             }
@@ -189,7 +189,7 @@ namespace Welririx.Billing
             }
             else
             {
-                result += new Result(this, (long)AppletResultCodes.NULLComponent, ResultSeverity.Error,
+                result += new Result(this, AppletResultCodes.NULLComponent, ResultSeverity.Error,
                                      "NULL object in COMPLIST in OnClickCarrierPopup().");
             }
             return result;
@@ -224,7 +224,7 @@ namespace Welririx.Billing
                     }
                     else
                     {
-                        result += new Result(this, (long)AppletResultCodes.NULLComponent, ResultSeverity.Error,
+                        result += new Result(this, AppletResultCodes.NULLComponent, ResultSeverity.Error,
                                              "NULL object in COMPLIST in OnCarrierPopupClose().");
                     }
                 }
@@ -264,13 +264,13 @@ namespace Welririx.Billing
                     }
                     else
                     {
-                        result += new Result(this, (long)AppletResultCodes.NULLComponent, ResultSeverity.Error,
+                        result += new Result(this, AppletResultCodes.NULLComponent, ResultSeverity.Error,
                                              "NULL object in COMPLIST in OnRegistrationPopupClose().");
                     }
                 }
                 else
                 {
-                    result += new Result(this, (long)AppletResultCodes.NULLComponent, ResultSeverity.Error,
+                    result += new Result(this, AppletResultCodes.NULLComponent, ResultSeverity.Error,
                                          "NULL object in COMPLIST in OnRegistrationPopupClose().");
                 }
             }

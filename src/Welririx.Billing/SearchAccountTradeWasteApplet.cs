@@ -49,7 +49,7 @@ namespace Welririx.Billing
                     IAccountTradeWaste l_ObjAccTradeWaste = this.NewComponent("Welririx.Billing.AccountTradeWaste", this.CurrentUser) as IAccountTradeWaste;
 					if (l_ObjAccTradeWaste != null)
 					{
-						this.CompList.Add( (IComponent) l_ObjAccTradeWaste, m_AccountTradeWaste);
+						this.CompList.Add( l_ObjAccTradeWaste, m_AccountTradeWaste);
 					}//if (l_ObjAccTradeWaste != null)
 					else
 					{

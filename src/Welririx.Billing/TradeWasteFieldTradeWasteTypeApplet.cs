@@ -121,9 +121,7 @@ namespace Welririx.Billing
 
             if (gs != null && gs.SelectedRows.Count > 0)
             {
-                object obj = (object)gs.SelectedRows[0].Cells["gcTradeWasteType"].Value;
-
-                result += this.CloseModalView(obj);
+                result += this.CloseModalView(gs.SelectedRows[0].Cells["gcTradeWasteType"].Value);
             }
 
             return result;

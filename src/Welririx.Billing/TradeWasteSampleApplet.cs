@@ -280,7 +280,7 @@ namespace Welririx.Billing
             
         if (dtTo < dtFrom && dtFrom != NullDefault.DateTimeDefault && dtTo != NullDefault.DateTimeDefault)
         {
-            r += DisplayMessage("OnRefreshDateValidation", GetDecoratedName(_ENTRYDATETOEDITBOX), null); ;
+            r += DisplayMessage("OnRefreshDateValidation", GetDecoratedName(_ENTRYDATETOEDITBOX), null);
         }
         else
         {
@@ -392,7 +392,7 @@ namespace Welririx.Billing
 
                 if (r.Code == 9103997L)
                 {
-                    r = DisplayMessage("OnEditRecordWithlineItem", NullDefault.StringDefault, null); ;
+                    r = DisplayMessage("OnEditRecordWithlineItem", NullDefault.StringDefault, null);
                 }
             }
             else
@@ -476,7 +476,7 @@ namespace Welririx.Billing
       IAccountService Acctsrv = CompList.GetByID( _ACCOUNTSERVICE ) as IAccountService;
       if( Acctsrv != null )
       {
-         r += GetTradeWasteFieldKey(((IServiceOptions)Acctsrv.ServiceOptions).ServiceOptionsKey, sSampleType, ref nTWFieldKey, ref bValid);
+         r += GetTradeWasteFieldKey(Acctsrv.ServiceOptions.ServiceOptionsKey, sSampleType, ref nTWFieldKey, ref bValid);
          if( r.IsSuccess )
          {
            if( bValid )
@@ -670,7 +670,7 @@ namespace Welririx.Billing
         if (Acctsrv != null)
         {
 
-            r += GetTradeWasteFieldKey(((IServiceOptions)Acctsrv.ServiceOptions).ServiceOptionsKey, sSampleType, ref nTWFieldKey, ref bValid);
+            r += GetTradeWasteFieldKey(Acctsrv.ServiceOptions.ServiceOptionsKey, sSampleType, ref nTWFieldKey, ref bValid);
 
             if (r.IsSuccess)
             {

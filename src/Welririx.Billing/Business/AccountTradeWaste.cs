@@ -40,7 +40,7 @@ namespace Welririx.Billing
     {
         public Result LoadAccountTradeWasteForCarrierReg(int p_intTWVehicleRegKey)
         {
-            return LoadWhere(a => ((TWVehicleReg)a.TWVehicleReg).TWVehicleRegKey == p_intTWVehicleRegKey);
+            return LoadWhere(a => a.TWVehicleReg.TWVehicleRegKey == p_intTWVehicleRegKey);
         }
     }//AccountTradeWasteCollection
 
