@@ -7,7 +7,7 @@ using Xunit;
 
 namespace Welririx.Billing.Tests
 {
-    /// <summary>Registration search and Carrier Registration (J5–J13).</summary>
+    /// <summary>Registration search and Carrier Registration.</summary>
     public class RegistrationTests : AppletTests
     {
         private const string m_GRID = "dgTWVRegistration";
@@ -25,7 +25,7 @@ namespace Welririx.Billing.Tests
         }
 
         [Fact]
-        public void J5_OpensWithTheNumberSearchedAndSearchesByPartsOfNumberAndCarrierNames()
+        public void OpensWithTheNumberSearchedAndSearchesByPartsOfNumberAndCarrierNames()
         {
             TWVechileRegApplet l_objSearch = Open<TWVechileRegApplet>("AB", m_GRID);
             Assert.Equal(new[] { "ABC123", "ABD456" }, Numbers(l_objSearch));
@@ -45,7 +45,7 @@ namespace Welririx.Billing.Tests
         }
 
         [Fact]
-        public void J6_SelectReturnsTheSelectedKeyToTheCallerOrAsksForARow()
+        public void SelectReturnsTheSelectedKeyToTheCallerOrAsksForARow()
         {
             ManageAccountTradeWasteInformationApplet l_objCaller = Open<ManageAccountTradeWasteInformationApplet>(3);
             Run(l_objCaller, "OnClickRegistrationPopup");
@@ -60,7 +60,7 @@ namespace Welririx.Billing.Tests
         }
 
         [Fact]
-        public void J7_DeleteRemovesAnUnusedRegistrationAndKeepsOneInUse()
+        public void DeleteRemovesAnUnusedRegistrationAndKeepsOneInUse()
         {
             TWVechileRegApplet l_objSearch = Open<TWVechileRegApplet>("", m_GRID);
 
@@ -76,7 +76,7 @@ namespace Welririx.Billing.Tests
         }
 
         [Fact]
-        public void J8_AddNewAndEditOpenCarrierRegistrationAndTheGridReloadsWhenItCloses()
+        public void AddNewAndEditOpenCarrierRegistrationAndTheGridReloadsWhenItCloses()
         {
             TWVechileRegApplet l_objSearch = Open<TWVechileRegApplet>("", m_GRID);
 
@@ -93,7 +93,7 @@ namespace Welririx.Billing.Tests
         }
 
         [Fact]
-        public void J9_ShowsTheRegistrationAndStoresAMissingCarrierFullName()
+        public void ShowsTheRegistrationAndStoresAMissingCarrierFullName()
         {
             CarrierRegistrationApplet l_objRegistration = Open<CarrierRegistrationApplet>(3);
             l_objRegistration.Page.Controls.Add(new EditBox { ID = "ebCarrier", Bind = "TWVehicleReg.Contact.Identity.FullName" });
@@ -106,7 +106,7 @@ namespace Welririx.Billing.Tests
         }
 
         [Fact]
-        public void J10_SaveRefusesAnEmptyNumberThenAddsOrUpdatesWithTheTypedValues()
+        public void SaveRefusesAnEmptyNumberThenAddsOrUpdatesWithTheTypedValues()
         {
             CarrierRegistrationApplet l_objRegistration = Open<CarrierRegistrationApplet>(NullDefault.IntDefault);
             l_objRegistration.Page.Controls.Add(new EditBox { ID = "ebRegistrationNumber", Bind = "TWVehicleReg.RegistrationNumber", Required = true });
@@ -132,7 +132,7 @@ namespace Welririx.Billing.Tests
         }
 
         [Fact]
-        public void J11_TheChosenContactBecomesTheCarrier()
+        public void TheChosenContactBecomesTheCarrier()
         {
             CarrierRegistrationApplet l_objRegistration = Open<CarrierRegistrationApplet>(2);
             l_objRegistration.SetControlValue("ebCarrier", "");
@@ -153,7 +153,7 @@ namespace Welririx.Billing.Tests
         }
 
         [Fact]
-        public void J12_TheRegistrationNumberLookupFillsTheChosenNumber()
+        public void TheRegistrationNumberLookupFillsTheChosenNumber()
         {
             CarrierRegistrationApplet l_objRegistration = Open<CarrierRegistrationApplet>(1);
             Run(l_objRegistration, "OnClickRegistrationPopup");
@@ -165,7 +165,7 @@ namespace Welririx.Billing.Tests
         }
 
         [Fact]
-        public void J13_AddNewItemOpensANewCarrierRegistration()
+        public void AddNewItemOpensANewCarrierRegistration()
         {
             CarrierRegistrationApplet l_objRegistration = Open<CarrierRegistrationApplet>(2);
             Run(l_objRegistration, "OnClickAddnewItem");

@@ -7,7 +7,7 @@ using Xunit;
 
 namespace Welririx.Billing.Tests
 {
-    /// <summary>Trade Waste Samples and Trade Waste Types (J14–J20), and the rules they rest on.</summary>
+    /// <summary>Trade Waste Samples and Trade Waste Types, and the rules they rest on.</summary>
     public class SampleTests : AppletTests
     {
         private const string m_GRID = "gdSamples";
@@ -42,13 +42,13 @@ namespace Welririx.Billing.Tests
         }
 
         [Fact]
-        public void J14_ListsTheSamplesOfTheAccountService()
+        public void ListsTheSamplesOfTheAccountService()
         {
             Assert.Equal(new[] { 2, 3, 4 }, Listed(OpenSamples()));
         }
 
         [Fact]
-        public void J15_RefreshListsTheEntryDateRangeAndRefusesToBeforeFrom()
+        public void RefreshListsTheEntryDateRangeAndRefusesToBeforeFrom()
         {
             TradeWasteSampleApplet l_objSamples = OpenSamples();
             l_objSamples.SetControlValue("ebEntryDateFrom", new DateTime(2026, 1, 1));
@@ -62,7 +62,7 @@ namespace Welririx.Billing.Tests
         }
 
         [Fact]
-        public void J16_AddStoresASampleOfAFieldWithAnEffectiveAccountTWField()
+        public void AddStoresASampleOfAFieldWithAnEffectiveAccountTWField()
         {
             TradeWasteSampleApplet l_objSamples = OpenSamples();
             Assert.False(Post(l_objSamples, "OnAddTradeWasteSample", "XX").IsSuccess);
@@ -79,7 +79,7 @@ namespace Welririx.Billing.Tests
         }
 
         [Fact]
-        public void J17_UpdateStoresTheEditedRowUnlessTheSampleIsOnALineItem()
+        public void UpdateStoresTheEditedRowUnlessTheSampleIsOnALineItem()
         {
             TradeWasteSampleApplet l_objSamples = OpenSamples();
             Assert.True(Post(l_objSamples, "OnUpdateTradeWasteSample", "COD", "3").IsSuccess);
@@ -91,7 +91,7 @@ namespace Welririx.Billing.Tests
         }
 
         [Fact]
-        public void J18_DeleteRemovesTheSampleUnlessItIsOnALineItem()
+        public void DeleteRemovesTheSampleUnlessItIsOnALineItem()
         {
             TradeWasteSampleApplet l_objSamples = OpenSamples();
             Assert.True(Post(l_objSamples, "OnDeleteTradeWasteSample", null, "3").IsSuccess);
@@ -103,7 +103,7 @@ namespace Welririx.Billing.Tests
         }
 
         [Fact]
-        public void J19_TheChosenTypeFillsTheCellThatOpenedTheLookup()
+        public void TheChosenTypeFillsTheCellThatOpenedTheLookup()
         {
             TradeWasteSampleApplet l_objSamples = OpenSamples();
             l_objSamples.Run("OnClickSampleType", "gdSamples!gcSampletype!new", new object[0]);
@@ -117,7 +117,7 @@ namespace Welririx.Billing.Tests
         }
 
         [Fact]
-        public void J20_ListsTheTypesEffectiveToday()
+        public void ListsTheTypesEffectiveToday()
         {
             TradeWasteFieldTradeWasteTypeApplet l_objTypes = Open<TradeWasteFieldTradeWasteTypeApplet>("2");
             AccountTWFieldCollection l_objFields = (AccountTWFieldCollection)l_objTypes.CompList.GetByID("AccountTWFieldCollection");

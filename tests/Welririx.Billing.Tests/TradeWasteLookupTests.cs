@@ -5,7 +5,7 @@ using Xunit;
 
 namespace Welririx.Billing.Tests
 {
-    /// <summary>Lookup Trade Waste and Manage Account Trade Waste Information (J1–J4).</summary>
+    /// <summary>Lookup Trade Waste and Manage Account Trade Waste Information.</summary>
     public class TradeWasteLookupTests : AppletTests
     {
         private static string[] Found(SearchAccountTradeWasteApplet p_objSearch)
@@ -16,7 +16,7 @@ namespace Welririx.Billing.Tests
         }
 
         [Fact]
-        public void J1_SearchFindsAllOrThoseOnSiteNarrowedByCarrier()
+        public void SearchFindsAllOrThoseOnSiteNarrowedByCarrier()
         {
             SearchAccountTradeWasteApplet l_objSearch = Open<SearchAccountTradeWasteApplet>(null);
             l_objSearch.Page.Controls.Add(new EditBox { ID = "edbCarrier", Bind = "AccountTradeWaste.EmployeeID.EmployeeID" });
@@ -34,7 +34,7 @@ namespace Welririx.Billing.Tests
         }
 
         [Fact]
-        public void J2_TheCarrierIDShowsTheEmployeeNameOrClearsIt()
+        public void TheCarrierIDShowsTheEmployeeNameOrClearsIt()
         {
             SearchAccountTradeWasteApplet l_objSearch = Open<SearchAccountTradeWasteApplet>(null);
             foreach (string[] l_strCase in new[] { new[] { "E200", "Lee Wong" }, new[] { "E999", "" }, new[] { "", "" } })
@@ -47,7 +47,7 @@ namespace Welririx.Billing.Tests
         }
 
         [Fact]
-        public void J3_SelectingARecordOpensManageForIt()
+        public void SelectingARecordOpensManageForIt()
         {
             SearchAccountTradeWasteApplet l_objSearch = Open<SearchAccountTradeWasteApplet>(null);
             l_objSearch.SetControlValue("gdAccountTradeWaste", Selected(new[] { "AccountTradeWasteKey" }, 3));
@@ -58,7 +58,7 @@ namespace Welririx.Billing.Tests
         }
 
         [Fact]
-        public void J4_ManageLooksUpARegistrationAndSavesIt()
+        public void ManageLooksUpARegistrationAndSavesIt()
         {
             ManageAccountTradeWasteInformationApplet l_objManage = Open<ManageAccountTradeWasteInformationApplet>(3);
             Run(l_objManage, "OnClickRegistrationPopup");
